@@ -1,0 +1,20 @@
+namespace Kentico.CodeUpgrade.Issues {
+	/// <summary>
+	/// Instructions is translated before joining, so the message ends with readable guidance.
+	/// </summary>
+	public sealed class ClassSealedIssueDefinition : IIssueDefinition {
+		#region Required Parameters
+		public string FullName;
+		public string Instructions;
+
+		#endregion
+
+		#region IIssueDefinition Members
+
+		public Instructions GetInstructions() {
+			return InstructionsConverter.ParseInstructions(string.Format("Class [signature]{0}[/signature] [b]was sealed[/b]. {1}", this.FullName, InstructionsConverter.TranslateInstructions(this.Instructions)));
+		}
+
+		#endregion
+	}
+}
