@@ -265,7 +265,7 @@ Examples:
                 else switch (arg)
                 {
                     case PARAM_RESOLVE:
-                        mode = SolutionUpgradeMode.Resolve;
+                        mode = SolutionUpgradeMode.ResolveIssues;
                         break;
 
                     case PARAM_DEBUG:
@@ -363,7 +363,7 @@ Examples:
         private static int verboseLevel;
         private static string vsToolsPath = VSTOOLS_PATH_DEFAULT;
         private static IEnumerable<string> customRegionNames;
-        private static SolutionUpgradeMode mode = SolutionUpgradeMode.Detect;
+        private static SolutionUpgradeMode mode = SolutionUpgradeMode.DetectIssues;
 
         #endregion
     }

@@ -337,13 +337,13 @@ namespace Kentico.CodeUpgrade
         {
             var status = IssueInstanceStatus.Detected;
 
-            // In LogIssues mode resolvers never run; in any other mode they run, but the status
+            // In DetectIssues mode resolvers never run; in any other mode they run, but the status
             // reads Resolved only when code changes are allowed.
-            if (mMode != SolutionUpgradeMode.LogIssues)
+            if (mMode != SolutionUpgradeMode.DetectIssues)
             {
                 if (issue.Resolve(resolveParams))
                 {
-                    status = AllowCodeChanges ? IssueInstanceStatus.Resolved : IssueInstanceStatus.WouldBeResolved;
+                    status = AllowCodeChanges ? IssueInstanceStatus.Resolved : IssueInstanceStatus.CanBeResolved;
                 }
             }
 

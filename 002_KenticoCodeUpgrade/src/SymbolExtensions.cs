@@ -33,6 +33,15 @@ namespace Kentico.CodeUpgrade
             return symbol.ToDisplayString(mSymbolDisplayFormat);
         }
 
+        /// <summary>Check if the symbol is the type with the given full name</summary>
+        /// <param name="symbol">Symbol to check</param>
+        /// <param name="fullName">Full name of the type in Kentico notation</param>
+        /// <returns><c>true</c> if the symbol is the type, or its generic definition</returns>
+        public static bool IsType(this ISymbol symbol, string fullName)
+        {
+            return symbol is INamedTypeSymbol type && type.GetGenericSignature() == RoslynSignatureConverter.FromKenticoFormat(fullName);
+        }
+
         /// <summary>Check if the given method symbol overrides another method based on the given signature</summary>
         /// <param name="symbol">Symbol to check</param>
         /// <param name="signature">Signature to check for overriding</param>

@@ -35,9 +35,8 @@ namespace Kentico.CodeUpgrade
         {
             get
             {
-                // CodeBase is a URI, so its folder still starts with a "file:" prefix; GetIssues
-                // strips it before use.
-                return Path.GetDirectoryName(Assembly.GetAssembly(typeof(ZipImport)).CodeBase);
+                // CodeBase is a URI, so its local path is taken before the folder.
+                return Path.GetDirectoryName(new System.Uri(Assembly.GetAssembly(typeof(ZipImport)).CodeBase).LocalPath);
             }
         }
 
@@ -63,8 +62,7 @@ namespace Kentico.CodeUpgrade
         /// </summary>
         public List<Issue> GetIssues()
         {
-            // Removes the URI scheme left by CodeBase to get a local folder path.
-            string path = AppPath.Remove(0, @"file:\\".Length - 1);
+            string path = AppPath;
             string file = Path.Combine(path, IMPORT_FILE_NAME);
             if (File.Exists(file))
             {

@@ -6,7 +6,6 @@ using CodeKicker.BBCode;
 using CodeKicker.BBCode.SyntaxTree;
 
 using Kentico.CodeUpgrade.Issues;
-using Kentico.CodeUpgrade.Issues.Resolvers;
 
 namespace Kentico.CodeUpgrade.Issues
 {

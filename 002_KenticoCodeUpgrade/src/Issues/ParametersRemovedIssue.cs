@@ -1,0 +1,67 @@
+using System;
+using System.Collections.Generic;
+
+using Microsoft.CodeAnalysis.CSharp.Syntax;
+
+namespace Kentico.CodeUpgrade.Issues
+{
+    /// <summary>
+    /// Reports calls of members that had some of their parameters removed.
+    /// </summary>
+    public sealed class ParametersRemovedIssue : MemberChangedIssue<ParametersRemovedIssueDefinition>
+    {
+        #region Methods
+
+        /// <summary>
+        /// Gets the types of nodes with which the issue is compatible: the calls of the member and the declarations that override it.
+        /// </summary>
+        public override IEnumerable<Type> GetCompatibleNodeTypes()
+        {
+            return new List<Type>
+            {
+                typeof(InvocationExpressionSyntax),
+                typeof(ObjectCreationExpressionSyntax),
+                typeof(ConstructorInitializerSyntax),
+                typeof(MethodDeclarationSyntax)
+            };
+        }
+
+
+        /// <summary>
+        /// Gets instructions for resolving the issue.
+        /// </summary>
+        public override Instructions GetInstructions()
+        {
+            return Definition.GetInstructions();
+        }
+
+
+        /// <summary>
+        /// Signature of the member.
+        /// </summary>
+        protected override string GetSignature()
+        {
+            return Definition.Signature;
+        }
+
+
+        /// <summary>
+        /// Kind of the member.
+        /// </summary>
+        protected override string GetKind()
+        {
+            return Definition.Kind;
+        }
+
+
+        /// <summary>
+        /// Declaring type kind of the member.
+        /// </summary>
+        protected override string GetDeclaringTypeKind()
+        {
+            return Definition.DeclaringTypeKind;
+        }
+
+        #endregion
+    }
+}
