@@ -48,6 +48,50 @@ namespace CodeUpgrade.Tests
             Assert.Contains("Top 10 instructions:", output);
         }
 
+        [Fact]
+        public void ResolveWritesConvertedFilesAndLeavesSolutionAlone()
+        {
+            string source = Path.Combine(mData, "Resolve", "Custom", "Resolved.cs");
+            string original = File.ReadAllText(source);
+            string converted = Path.Combine(ProgramFolder, "Converted");
+            if (Directory.Exists(converted))
+            {
+                Directory.Delete(converted, true);
+            }
+
+            Run(out var rows, Path.Combine(mData, "Resolve", "Resolve.sln"), "-resolutions=" + Zip("Resolve"), "-resolve", "-detailed");
+
+            var statuses = rows.Select(row => $"{row[2]}:{row[8]}:{row[0]}").OrderBy(x => x).ToList();
+            Assert.Equal(Expected(source).Select(x => x + (x.EndsWith("MemberRemovedIssue") ? ":Detected" : ":Resolved")), statuses);
+
+            byte[] written = File.ReadAllBytes(Path.Combine(converted, "Custom", "Resolved.cs"));
+            Assert.Equal(Encoding.UTF8.GetPreamble(), written.Take(3));
+            Assert.Equal(File.ReadAllText(source + ".expected"), Encoding.UTF8.GetString(written, 3, written.Length - 3));
+            Assert.Equal(original, File.ReadAllText(source));
+        }
+
+        /// <summary>
+        /// Folder of the built program, where the start script runs it from.
+        /// </summary>
+        internal static string ProgramFolder => Path.Combine(Root, "001_KenticoCodeUpgradeSandbox", "bin", "Debug", "net48");
+
+        /// <summary>
+        /// Folder of the repository, which holds the start script.
+        /// </summary>
+        internal static string Root
+        {
+            get
+            {
+                string root = AppDomain.CurrentDomain.BaseDirectory;
+                while (!File.Exists(Path.Combine(root, "codeupgrade")))
+                {
+                    root = Path.GetDirectoryName(root);
+                }
+
+                return root;
+            }
+        }
+
         /// <summary>
         /// Reads the issue types that the comment at the end of each line of a source file expects there.
         /// </summary>
@@ -82,16 +126,10 @@ namespace CodeUpgrade.Tests
         /// </summary>
         internal static string Run(out List<string[]> rows, params string[] args)
         {
-            string root = AppDomain.CurrentDomain.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "codeupgrade")))
-            {
-                root = Path.GetDirectoryName(root);
-            }
-
             string csv = Path.GetTempFileName();
             var start = new ProcessStartInfo("bash")
             {
-                Arguments = string.Join(" ", new[] { Path.Combine(root, "codeupgrade"), "-output=" + csv }.Concat(args).Select(arg => "\"" + arg + "\"")),
+                Arguments = string.Join(" ", new[] { Path.Combine(Root, "codeupgrade"), "-output=" + csv }.Concat(args).Select(arg => "\"" + arg + "\"")),
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             };

@@ -552,9 +552,9 @@ namespace Kentico.CodeUpgrade
         /// <param name="newCode">New file content to write.,</param>
         private void WriteNewCode(Project project, string relativePath, string newCode)
         {
-            // The relative path starts with a backslash. It is trimmed, because Path.Combine would
-            // otherwise treat it as rooted and drop the output folder.
-            string path = Path.Combine(OutputFolder, project.Name, relativePath.Trim('\\'));
+            // The relative path starts with a directory separator. It is trimmed, because Path.Combine
+            // would otherwise treat it as rooted and drop the output folder.
+            string path = Path.Combine(OutputFolder, project.Name, relativePath.Trim('\\', '/'));
             Directory.CreateDirectory(Path.GetDirectoryName(path));
 
             WriteNewCode(path, newCode);

@@ -157,7 +157,7 @@ namespace Kentico.CodeUpgrade
                             trivia.Add(comment);
                         }
 
-                        trivia.Add(SyntaxFactory.CarriageReturnLineFeed);
+                        trivia.Add(SyntaxFactory.EndOfLine(Environment.NewLine));
                         usingDirective = usingDirective
                             .WithUsingKeyword(usingKeyword.WithTrailingTrivia(SyntaxFactory.Space))
                             .WithTrailingTrivia(trivia.ToArray());

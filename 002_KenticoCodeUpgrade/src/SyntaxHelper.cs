@@ -38,6 +38,44 @@ namespace Kentico.CodeUpgrade
         }
 
         /// <summary>
+        /// Replaces the identifier that names the node: the name of a member access, a simple name, the name of a named
+        /// argument, or the name of a method, property or single event declaration.
+        /// </summary>
+        /// <param name="node">Node to rename</param>
+        /// <param name="newName">New identifier</param>
+        /// <returns>The renamed node, or null when the node has no such name</returns>
+        public static SyntaxNode Rename(SyntaxNode node, string newName)
+        {
+            SyntaxToken identifier;
+
+            switch (node)
+            {
+                case MemberAccessExpressionSyntax memberAccess:
+                    identifier = memberAccess.Name.Identifier;
+                    break;
+                case SimpleNameSyntax name:
+                    identifier = name.Identifier;
+                    break;
+                case NameColonSyntax nameColon:
+                    identifier = nameColon.Name.Identifier;
+                    break;
+                case MethodDeclarationSyntax method:
+                    identifier = method.Identifier;
+                    break;
+                case PropertyDeclarationSyntax property:
+                    identifier = property.Identifier;
+                    break;
+                case EventFieldDeclarationSyntax eventField when eventField.Declaration.Variables.Count == 1:
+                    identifier = eventField.Declaration.Variables[0].Identifier;
+                    break;
+                default:
+                    return null;
+            }
+
+            return node.ReplaceToken(identifier, SyntaxFactory.Identifier(newName).WithTriviaFrom(identifier));
+        }
+
+        /// <summary>
         /// Removes last member from a member access to determine member's parent
         /// </summary>
         /// <param name="expr">Expression to remove last member from</param>

@@ -1,4 +1,6 @@
 using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.CSharp;
+using Microsoft.CodeAnalysis.CSharp.Syntax;
 
 namespace Kentico.CodeUpgrade.Issues
 {
@@ -8,6 +10,24 @@ namespace Kentico.CodeUpgrade.Issues
     public sealed class MemberMovedIssue : MemberChangedIssue<MemberMovedIssueDefinition>
     {
         #region Methods
+
+        /// <summary>
+        /// Resolves the use of a static member through its type by qualifying it with the type it moved to.
+        /// </summary>
+        public override bool Resolve(ResolveParams resolveParams)
+        {
+            if (!Definition.IsStatic || !(resolveParams.Node is MemberAccessExpressionSyntax memberAccess))
+            {
+                return false;
+            }
+
+            var newType = SyntaxFactory.ParseExpression(SyntaxHelper.RemoveLastMember(Definition.CurrentFullName));
+            resolveParams.Node = memberAccess.WithExpression((ExpressionSyntax)newType.WithTriviaFrom(memberAccess.Expression));
+            resolveParams.Rewriter.CodeChanged();
+
+            return true;
+        }
+
 
         /// <summary>
         /// Gets instructions for resolving the issue.

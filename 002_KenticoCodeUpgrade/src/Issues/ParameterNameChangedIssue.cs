@@ -34,6 +34,15 @@ namespace Kentico.CodeUpgrade.Issues
 
 
         /// <summary>
+        /// Resolves the issue by renaming the named argument to CurrentParameterName.
+        /// </summary>
+        public override bool Resolve(ResolveParams resolveParams)
+        {
+            return resolveParams.Rename(Definition.CurrentParameterName);
+        }
+
+
+        /// <summary>
         /// Gets instructions for resolving the issue.
         /// </summary>
         public override Instructions GetInstructions()

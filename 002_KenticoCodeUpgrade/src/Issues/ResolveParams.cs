@@ -32,6 +32,26 @@ namespace Kentico.CodeUpgrade.Issues
         #region Methods
 
         /// <summary>
+        /// Renames the node, see <see cref="SyntaxHelper.Rename"/>, and tells the rewriter that the code changed.
+        /// </summary>
+        /// <param name="newName">New identifier.</param>
+        /// <returns>False when the node has no name to change.</returns>
+        public bool Rename(string newName)
+        {
+            var node = SyntaxHelper.Rename(Node, newName);
+            if (node == null)
+            {
+                return false;
+            }
+
+            Node = node;
+            Rewriter.CodeChanged();
+
+            return true;
+        }
+
+
+        /// <summary>
         /// Clones this instance.
         /// </summary>
         public ResolveParams Clone()

@@ -10,6 +10,15 @@ namespace Kentico.CodeUpgrade.Issues
         #region Methods
 
         /// <summary>
+        /// Resolves the issue by renaming the type to CurrentName.
+        /// </summary>
+        public override bool Resolve(ResolveParams resolveParams)
+        {
+            return resolveParams.Rename(Definition.CurrentName);
+        }
+
+
+        /// <summary>
         /// Gets instructions for resolving the issue.
         /// </summary>
         public override Instructions GetInstructions()

@@ -10,6 +10,7 @@ namespace Platform
     public class RemovedType { public static int Count; }
     public class RenamedType { }
     public class MovedType { }
+    public class MovedAndRenamed { }
     public class ResignedClass { public static void Run() { } }
     public enum ResignedEnum { A }
     public class SealedBase { }
