@@ -14,7 +14,7 @@ namespace CodeUpgrade.Tests
     /// <summary>
     /// Runs the built program through the start script, as a user does, and reads its report.
     /// </summary>
-    public class ProgramTests
+    public partial class ProgramTests
     {
         private static readonly string mData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
 
@@ -98,7 +98,7 @@ namespace CodeUpgrade.Tests
         internal static List<string> Expected(string sourceFile)
         {
             return File.ReadAllLines(sourceFile)
-                .SelectMany((line, index) => Regex.Matches(line, @"//.*$").Cast<Match>()
+                .SelectMany((line, index) => Regex.Matches(line, @"(//|<%--).*$").Cast<Match>()
                     .SelectMany(comment => Regex.Matches(comment.Value, @"\w+Issue\b").Cast<Match>())
                     .Select(type => $"{index + 1}:{type.Value}"))
                 .OrderBy(x => x)

@@ -165,8 +165,8 @@ namespace Kentico.CodeUpgrade
                 }
             }
 
-            // remove starting "\" and replace "\\" with "\"
-            return path.TrimStart('\\').Replace("\\\\", "\\");
+            // use "\" as the separator, remove starting "\" and replace "\\" with "\"
+            return path.Replace('/', '\\').TrimStart('\\').Replace("\\\\", "\\");
         }
     }
 }

@@ -750,7 +750,7 @@ namespace Kentico.CodeUpgrade
         /// <returns>Instance of ICustomFileProvider to use.</returns>
         private ICustomFileDiscovery CreateCustomFileDiscovery(string projectRoot)
         {
-            return new CustomFileDiscoveryByChecksum(projectRoot, null);
+            return new CustomFileDiscoveryByChecksum(projectRoot, CustomFileDiscoveryByChecksum.DefaultChecksumPath);
         }
 
 

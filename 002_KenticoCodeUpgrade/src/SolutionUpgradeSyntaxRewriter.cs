@@ -537,7 +537,7 @@ namespace Kentico.CodeUpgrade
         {
             // Substring(7) skips "#region" followed by one character; quotes and spaces around the
             // name are trimmed.
-            var regionName = SyntaxHelper.GetText(originalNode).Trim().Substring(7).Trim(' ', '"', '\'');
+            var regionName = SyntaxHelper.GetText(originalNode, false).Trim().Substring(7).Trim(' ', '"', '\'');
 
             OpenRegion(regionName);
 

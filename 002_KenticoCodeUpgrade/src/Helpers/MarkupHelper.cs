@@ -110,7 +110,7 @@ namespace Kentico.CodeUpgrade.Helpers
 
                 // Example: root "C:\Web", path "C:\Web\My Pages\Home" gives "My_Pages.Home", so
                 // the class is "Home" and the namespace gets ".My_Pages".
-                string fullName = path.Substring(projectRoot.Length).Replace(" ", "_").Replace("\\", ".").Trim('.');
+                string fullName = path.Substring(projectRoot.Length).Replace(" ", "_").Replace("\\", ".").Replace("/", ".").Trim('.');
                 int dotIndex = fullName.LastIndexOf(".", StringComparison.Ordinal);
 
                 string className = fullName;
@@ -236,8 +236,7 @@ namespace Kentico.CodeUpgrade.Helpers
 
                     // Get output code block
                     string expression = markup.Substring(codeStartIndex, codeEndIndex - codeStartIndex);
-                    // Search resumes at the end delimiter; blocks with no end delimiter leave
-                    // index unchanged, so the next search finds the same start again.
+                    // Search resumes at the end delimiter.
                     index = codeEndIndex;
 
                     if (blockType.Comment)
@@ -314,6 +313,11 @@ namespace Kentico.CodeUpgrade.Helpers
                         sb.AppendLine();
                     }
                     hasCode = true;
+                }
+                else
+                {
+                    // A block with no end delimiter is passed over; the search resumes after its start.
+                    index = codeStartIndex;
                 }
             }
 

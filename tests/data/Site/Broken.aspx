@@ -1,0 +1,2 @@
+<%@ Page Language="C#" %>
+<p><%= UrlHelper.GetDomain("http://example.com/")
