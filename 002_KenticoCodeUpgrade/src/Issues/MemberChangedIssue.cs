@@ -13,6 +13,22 @@ namespace Kentico.CodeUpgrade.Issues
     /// </summary>
     public abstract class MemberChangedIssue<T> : Issue<T> where T : IIssueDefinition
     {
+        #region Variables
+
+        /// <summary>
+        /// Types of the nodes that call a member, and of the declarations that override it.
+        /// </summary>
+        protected static readonly IEnumerable<Type> CallNodeTypes = new List<Type>
+        {
+            typeof(InvocationExpressionSyntax),
+            typeof(ObjectCreationExpressionSyntax),
+            typeof(ConstructorInitializerSyntax),
+            typeof(MethodDeclarationSyntax)
+        };
+
+        #endregion
+
+
         #region Public Methods
 
         /// <summary>

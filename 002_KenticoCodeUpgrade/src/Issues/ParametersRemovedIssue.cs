@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Microsoft.CodeAnalysis.CSharp.Syntax;
-
 namespace Kentico.CodeUpgrade.Issues
 {
     /// <summary>
@@ -17,13 +15,7 @@ namespace Kentico.CodeUpgrade.Issues
         /// </summary>
         public override IEnumerable<Type> GetCompatibleNodeTypes()
         {
-            return new List<Type>
-            {
-                typeof(InvocationExpressionSyntax),
-                typeof(ObjectCreationExpressionSyntax),
-                typeof(ConstructorInitializerSyntax),
-                typeof(MethodDeclarationSyntax)
-            };
+            return CallNodeTypes;
         }
 
 
