@@ -9,7 +9,7 @@ namespace Platform
 {
     public class RemovedType { public static int Count; }
     public class RenamedType { }
-    public class MovedType { }
+    public class MovedType { public static int Count; }
     public class MovedAndRenamed { }
     public class ResignedClass { public static void Run() { } }
     public enum ResignedEnum { A }

@@ -17,6 +17,7 @@ namespace Custom
             Color c = Color.Green; // EnumerationElementNameChangedIssue
             RenamedType renamed = null; // TypeNameChangedIssue
             var both = new Platform.MovedAndRenamed(); // TypeMovedIssue, TypeNameChangedIssue
+            int count = Platform.MovedType.Count; // TypeMovedIssue
             api.RemovedMethod(); // MemberRemovedIssue
         }
     }
