@@ -467,6 +467,13 @@ namespace Kentico.CodeUpgrade
             return ResolveMatchingIssues(node, originalNode, symbol);
         }
 
+        public override SyntaxNode VisitGenericName(GenericNameSyntax originalNode)
+        {
+            var node = base.VisitGenericName(originalNode);
+            var symbol = GetSymbol(originalNode);
+            return ResolveMatchingIssues(node, originalNode, symbol);
+        }
+
         public override SyntaxNode VisitMethodDeclaration(MethodDeclarationSyntax originalNode)
         {
             var node = base.VisitMethodDeclaration(originalNode);

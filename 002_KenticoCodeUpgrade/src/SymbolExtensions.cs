@@ -36,9 +36,14 @@ namespace Kentico.CodeUpgrade
         /// <summary>Check if the symbol is the type with the given full name</summary>
         /// <param name="symbol">Symbol to check</param>
         /// <param name="fullName">Full name of the type in Kentico notation</param>
-        /// <returns><c>true</c> if the symbol is the type, or its generic definition</returns>
+        /// <returns><c>true</c> if the symbol is the type, or its generic definition, or the constructor of the type that an attribute's name stands for</returns>
         public static bool IsType(this ISymbol symbol, string fullName)
         {
+            if (symbol is IMethodSymbol method && method.MethodKind == MethodKind.Constructor)
+            {
+                symbol = method.ContainingType;
+            }
+
             return symbol is INamedTypeSymbol type && type.GetGenericSignature() == RoslynSignatureConverter.FromKenticoFormat(fullName);
         }
 

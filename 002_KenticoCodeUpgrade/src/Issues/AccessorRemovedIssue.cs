@@ -46,7 +46,8 @@ namespace Kentico.CodeUpgrade.Issues
             // Determine if the symbol is associated with the issue
             if (symbol.GetSignature().EndsWith(Definition.MemberSignature))
             {
-                // For a property, a parent assignment counts as a set and anything else as a get.
+                // For a property, only the left side of an assignment is a set and any other use a get.
+                // The side of the assignment is checked in ValidateMatch.
                 if (symbol is IPropertySymbol && Definition.MemberKind == "Property")
                 {
                     switch (Definition.Kind)
@@ -55,7 +56,7 @@ namespace Kentico.CodeUpgrade.Issues
                             return (originalNode.Parent is AssignmentExpressionSyntax);
 
                         case "Get":
-                            return !(originalNode.Parent is AssignmentExpressionSyntax);
+                            return true;
                     }
                 }
                 else if (symbol is IEventSymbol && Definition.MemberKind == "Event")
@@ -98,6 +99,12 @@ namespace Kentico.CodeUpgrade.Issues
             // Determine if the symbol is associated with the issue
             if (symbol.GetSignature().EndsWith(Definition.MemberSignature))
             {
+                // A property in an assignment is set on the left side only.
+                if (symbol is IPropertySymbol && Definition.MemberKind == "Property" && originalNode.Parent is AssignmentExpressionSyntax assignment)
+                {
+                    return (assignment.Left == originalNode) == (Definition.Kind == "Set");
+                }
+
                 // "Add" is valid only for +=, "Remove" only for -=. All other cases are left
                 // valid.
                 if (symbol is IEventSymbol && Definition.MemberKind == "Event" && originalNode.Parent is AssignmentExpressionSyntax)

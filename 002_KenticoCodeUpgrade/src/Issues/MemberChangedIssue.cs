@@ -9,7 +9,7 @@ namespace Kentico.CodeUpgrade.Issues
     /// <summary>
     /// Base for issues of changed members. A use is reported through a member access at the member access,
     /// otherwise at the name; a constructor at its creation or initializer, an indexer at its element access,
-    /// and each declaration that overrides the member.
+    /// and each declaration that overrides the member, with the uses of that override.
     /// </summary>
     public abstract class MemberChangedIssue<T> : Issue<T> where T : IIssueDefinition
     {
@@ -63,7 +63,7 @@ namespace Kentico.CodeUpgrade.Issues
                 return Overrides(symbol);
             }
 
-            return IsMember(symbol);
+            return IsMember(symbol) || Overrides(symbol);
         }
 
 

@@ -1,5 +1,4 @@
 using Microsoft.CodeAnalysis;
-using Microsoft.CodeAnalysis.CSharp;
 using Microsoft.CodeAnalysis.CSharp.Syntax;
 
 namespace Kentico.CodeUpgrade.Issues
@@ -21,7 +20,7 @@ namespace Kentico.CodeUpgrade.Issues
                 return false;
             }
 
-            var newType = SyntaxFactory.ParseExpression(SyntaxHelper.RemoveLastMember(Definition.CurrentFullName));
+            var newType = SyntaxHelper.BuildMemberAccess(SyntaxHelper.RemoveLastMember(Definition.CurrentFullName));
             resolveParams.Node = memberAccess.WithExpression((ExpressionSyntax)newType.WithTriviaFrom(memberAccess.Expression));
             resolveParams.Rewriter.CodeChanged();
 

@@ -18,7 +18,7 @@ namespace Kentico.CodeUpgrade.Issues
         /// </summary>
         public override IEnumerable<Type> GetCompatibleNodeTypes()
         {
-            return new List<Type> { typeof(IdentifierNameSyntax) };
+            return new List<Type> { typeof(IdentifierNameSyntax), typeof(GenericNameSyntax) };
         }
 
 
@@ -44,7 +44,7 @@ namespace Kentico.CodeUpgrade.Issues
         /// </remarks>
         public override bool ValidateMatch(SyntaxNode originalNode, ISymbol symbol)
         {
-            return !((IdentifierNameSyntax)originalNode).IsVar;
+            return !(originalNode is IdentifierNameSyntax name && name.IsVar);
         }
 
         #endregion

@@ -31,7 +31,7 @@ namespace Kentico.CodeUpgrade.Issues
         /// </summary>
         public override IEnumerable<Type> GetCompatibleNodeTypes()
         {
-            return IsType ? new List<Type> { typeof(IdentifierNameSyntax) } : base.GetCompatibleNodeTypes();
+            return IsType ? new List<Type> { typeof(IdentifierNameSyntax), typeof(GenericNameSyntax) } : base.GetCompatibleNodeTypes();
         }
 
 
@@ -54,7 +54,7 @@ namespace Kentico.CodeUpgrade.Issues
         /// <returns>True if the match is valid or can't be determined.</returns>
         public override bool ValidateMatch(SyntaxNode originalNode, ISymbol symbol)
         {
-            return IsType ? !((IdentifierNameSyntax)originalNode).IsVar : base.ValidateMatch(originalNode, symbol);
+            return IsType ? !(originalNode is IdentifierNameSyntax name && name.IsVar) : base.ValidateMatch(originalNode, symbol);
         }
 
 

@@ -59,9 +59,19 @@ namespace Custom
             api.Changed -= OnChanged;
             Color c = Color.Red; // EnumerationElementRemovedIssue
             c = Color.Green; // EnumerationElementNameChangedIssue
+            var g = new Gauge();
+            g.Level = r; // AccessorRemovedIssue
+            r = g.Level;
+            r = g.Reading; // AccessorRemovedIssue
+            g.Reading = r;
         }
 
         private void OnChanged(object sender, EventArgs e)
+        {
+        }
+
+        [Tag] // TypeRemovedIssue
+        private void Tagged([TagAttribute(1)] int value) // TypeRemovedIssue
         {
         }
     }

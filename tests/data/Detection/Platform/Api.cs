@@ -16,6 +16,10 @@ namespace Platform
     public class SealedBase { }
     public class MadeStatic { public static void Run() { } }
     public enum Color { Red, Green }
+    public class Widget { public virtual string Label { get { return ""; } } public static void Ping() { } }
+    public class Box<T> { public static void Make() { } }
+    public class TagAttribute : Attribute { public TagAttribute() { } public TagAttribute(int order) { } }
+    public class Gauge { public int Level { get; set; } public int Reading { get; set; } }
 
     public class Api
     {

@@ -18,6 +18,10 @@ namespace Custom
             RenamedType renamed = null; // TypeNameChangedIssue
             var both = new Platform.MovedAndRenamed(); // TypeMovedIssue, TypeNameChangedIssue
             int count = Platform.MovedType.Count; // TypeMovedIssue
+            Widget.Ping(); // MemberMovedIssue
+            Box<int> box = new Box<int>(); // TypeNameChangedIssue, TypeNameChangedIssue
+            Box<string>.Make(); // TypeNameChangedIssue
+            string label = new Mine().Label; // MemberNameChangedIssue
             api.RemovedMethod(); // MemberRemovedIssue
         }
     }
@@ -26,6 +30,16 @@ namespace Custom
     {
         public override void Overridable() // MemberNameChangedIssue
         {
+        }
+    }
+
+    public class Mine : Widget
+    {
+        public override string Label => "x"; // MemberNameChangedIssue
+
+        private string Show()
+        {
+            return this.Label + Label; // MemberNameChangedIssue, MemberNameChangedIssue
         }
     }
 }
