@@ -27,10 +27,11 @@ namespace CodeUpgrade.Tests
         [Fact]
         public void WebSiteFolderBecomesProjectWithItsReferences()
         {
-            Run(out var rows, SiteSolution(), "-website", "-resolutions=" + Zip("Site"));
+            // One folder, written with and without a trailing separator, is one project.
+            Run(out var rows, SiteSolution(), "-websites=../Site/;../Site", "-resolutions=" + Zip("Site"));
 
             var places = rows.Select(row => $"{row[1].Substring(mSite.Length + 1)}:{row[2]}:{row[3]}").OrderBy(x => x);
-            Assert.Equal(new[] { "App_Code/Changed.cs:14:16", "App_Code/Changed.cs:7:16", "App_Code/Custom.cs:7:16", "App_Code/Untouched.cs:7:16", "Pages/Inline.aspx:5:12", "Pages/Inline.aspx:6:16" }, places);
+            Assert.Equal(new[] { "App_Code/Changed.cs:14:16", "App_Code/Changed.cs:7:16", "App_Code/Custom.cs:7:16", "App_Code/Untouched.cs:7:16", "Pages/Changed.aspx:4:12", "Pages/Changed.aspx:6:23", "Pages/Inline.aspx:5:12", "Pages/Inline.aspx:6:16" }, places);
         }
 
         [Fact]
@@ -58,15 +59,16 @@ namespace CodeUpgrade.Tests
         public void ChecksumSkipsSystemFilesAndLimitsChangedOnesToCustomRegions()
         {
             string untouched = Path.Combine(mSite, "App_Code", "Untouched.cs");
-            string zip = Checksums(Path.Combine(Path.GetTempPath(), "site-checksum"), $"App_Code\\Untouched.cs;{Md5(File.ReadAllBytes(untouched))}\r\nApp_Code\\Changed.cs;00");
+            string zip = Checksums(Path.Combine(Path.GetTempPath(), "site-checksum"), $"App_Code\\Untouched.cs;{Md5(File.ReadAllBytes(untouched))}\r\nApp_Code\\Changed.cs;00\r\nPages\\Changed.aspx;00");
 
             Run(out var rows, SiteSolution(), "-website", "-resolutions=" + Zip("Site"), "-checksum=" + zip, "-customregion=Custom", "-detailed");
 
             var reported = rows.Select(row => $"{row[2]}:{row[8]}").OrderBy(x => x);
             var expected = new[] { "Changed.cs", "Custom.cs", "Untouched.cs" }.SelectMany(file => Expected(Path.Combine(mSite, "App_Code", file)))
-                .Concat(Expected(Path.Combine(mSite, "Pages", "Inline.aspx"))).OrderBy(x => x);
+                .Concat(new[] { "Inline.aspx", "Changed.aspx" }.SelectMany(file => Expected(Path.Combine(mSite, "Pages", file)))).OrderBy(x => x);
             Assert.Equal(expected, reported);
             Assert.Contains(rows, row => row[1].EndsWith("Changed.cs") && row[6] == "No" && row[7] == "Custom code");
+            Assert.Contains(rows, row => row[1].EndsWith("Changed.aspx") && row[7] == "Custom");
         }
 
         [Fact]

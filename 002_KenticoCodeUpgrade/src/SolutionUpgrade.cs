@@ -246,7 +246,7 @@ namespace Kentico.CodeUpgrade
             {
                 VerboseOutput(1, "Adding web site '{0}' ...", webSite);
 
-                string webSitePath = Path.GetFullPath(Path.Combine(solutionRootPath, webSite));
+                string webSitePath = Path.GetFullPath(Path.Combine(solutionRootPath, webSite)).TrimEnd('\\', '/');
                 if (existingWebSites.Add(webSitePath))
                 {
                     string projectName = $"Website{i++:D}";
@@ -303,6 +303,10 @@ namespace Kentico.CodeUpgrade
         {
             VerboseNewLine(2);
             VerboseOutput(1, $"Adding default web site references ...", project.Name);
+
+            // Every site references mscorlib, which the machine's root web.config adds to the
+            // assemblies of each site.
+            project = project.AddMetadataReference(MetadataReference.CreateFromFile(typeof(object).Assembly.Location));
 
             var configuration = ProjectHelper.GetWebConfig(webSitePath);
             // If the section is missing or of another type, no references are added and nothing is

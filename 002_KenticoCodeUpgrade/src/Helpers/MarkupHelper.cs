@@ -208,6 +208,7 @@ namespace Kentico.CodeUpgrade.Helpers
         private static bool ExtractCode(string markup, StringBuilder sb, List<CodeBlock> codeBlocks)
         {
             bool hasCode = false;
+            bool hasStatements = false;
             int index = 0;
             int lastLineIndex = 0, lastCharIndex = 0;
             int lastClientLineIndex = 0, lastClientCharIndex = 0;
@@ -245,9 +246,11 @@ namespace Kentico.CodeUpgrade.Helpers
                         if (comment.StartsWith("#region") || comment.StartsWith("#endregion"))
                         {
                             sb.AppendLine(comment);
+                            clientCode.AppendLine(comment);
                         }
                         // Markup comments are never emitted as code except for region markers,
-                        // which keep region-based processing working on the extracted class.
+                        // which keep region-based processing working on the extracted class and
+                        // on the statements of its __Embed method.
                         continue;
                     }
 
@@ -283,6 +286,7 @@ namespace Kentico.CodeUpgrade.Helpers
                                 // inside one __Embed method after the loop, since they are
                                 // statements and cannot stand at class level.
                                 clientCode.AppendLine(expression);
+                                hasStatements = true;
                                 continue;
                         }
 
@@ -321,7 +325,7 @@ namespace Kentico.CodeUpgrade.Helpers
                 }
             }
 
-            if (clientCode.Length > 0)
+            if (hasStatements)
             {
                 sb.AppendFormat("protected void __Embed()\r\n{{\r\n{0}}}\r\n\r\n", clientCode);
                 hasCode = true;
