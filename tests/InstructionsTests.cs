@@ -69,6 +69,7 @@ namespace CodeUpgrade.Tests
   <Resolution><Type>MEMBER_REMOVED</Type><Parameters>
     <Parameter Name=""Signature"" Value=""System.Void A.B.C()"" /><Parameter Name=""Instructions"" Value=""NotRelevant"" />
   </Parameters></Resolution>
+  <Resolution><Type>CLASS_SEALED</Type></Resolution>
 </Resolutions>");
 
             var definitions = IssueLoader.LoadAllIssuesFromFile(file);

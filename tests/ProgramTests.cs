@@ -18,10 +18,12 @@ namespace CodeUpgrade.Tests
     {
         private static readonly string mData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data");
 
-        [Fact]
-        public void HelpPrintsProductLineAndUsage()
+        [Theory]
+        [InlineData("-help")]
+        [InlineData("-resolve", "-resolutions=")]
+        public void HelpPrintsProductLineAndUsage(params string[] options)
         {
-            string output = Run(out _, "-help");
+            string output = Run(out _, options);
 
             Assert.StartsWith("Code Upgrade 1.0.0", output);
             Assert.Contains("Usage: codeupgrade <solution file path> [ <options> ]", output);

@@ -310,9 +310,9 @@ Examples:
                 }
             }
 
-            // With no arguments at all the help text is shown and nothing runs; an argument list
-            // without a solution path still returns true and leaves slnPath null.
-            if (i == 0)
+            // With no arguments at all, or none that gives a solution path, the help text is shown
+            // and nothing runs.
+            if (i == 0 || slnPath == null)
             {
                 DisplayHelp();
 

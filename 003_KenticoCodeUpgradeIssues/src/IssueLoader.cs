@@ -35,7 +35,7 @@ namespace Kentico.CodeUpgrade.Issues {
 
 		/// <summary>
 		/// Throws ArgumentException when Type is missing; a missing Parameters element is passed on
-		/// as null.
+		/// as null and yields no issues.
 		/// </summary>
 		public static List<IIssueDefinition> LoadIssue(XElement resolution) {
 			var typeElement = resolution.Element("Type");
@@ -55,10 +55,10 @@ namespace Kentico.CodeUpgrade.Issues {
 
 			// Descendants, not just children, so nested elements also become parameters; each
 			// needs Name and Value attributes or the lookup throws.
-			var parameters = resolution.Descendants().ToList();
+			var parameters = resolution?.Descendants().ToList();
 
-			// Resolutions marked as not relevant produce no issues.
-			if (parameters.Any(x => x.Attribute("Name").Value == "Instructions" && x.Attribute("Value").Value == "NotRelevant")) {
+			// Resolutions without parameters or marked as not relevant produce no issues.
+			if (parameters == null || parameters.Any(x => x.Attribute("Name").Value == "Instructions" && x.Attribute("Value").Value == "NotRelevant")) {
 				return issue;
 			}
 
