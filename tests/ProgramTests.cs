@@ -75,7 +75,7 @@ namespace CodeUpgrade.Tests
         /// <summary>
         /// Folder of the built program, where the start script runs it from.
         /// </summary>
-        internal static string ProgramFolder => Path.Combine(Root, "001_KenticoCodeUpgradeSandbox", "bin", "Debug", "net48");
+        internal static string ProgramFolder => Path.Combine(Root, "CodeUpgrade", "bin", "Debug", "net48");
 
         /// <summary>
         /// Folder of the repository, which holds the start script.
