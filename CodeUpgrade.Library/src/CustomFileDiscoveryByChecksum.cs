@@ -52,11 +52,11 @@ namespace Kentico.CodeUpgrade
             // was already extracted.
             switch (HashStrategy)
             {
-                case "Classic":
+                case ClassicHashStrategy.CODE_NAME:
                     mHashGen = new ClassicHashStrategy(fileListFilePath, projectRoot);
                     break;
 
-                case "EolInvariant":
+                case EolInvariantHashStrategy.CODE_NAME:
                     mHashGen = new EolInvariantHashStrategy(fileListFilePath, projectRoot);
                     break;
 

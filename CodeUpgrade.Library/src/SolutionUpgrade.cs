@@ -184,7 +184,7 @@ namespace Kentico.CodeUpgrade
                     continue;
                 }
 
-                VerboseOutput(1, "Processing project '{0}' ...", project.Name);
+                VerboseOutput(Verbosity.BRIEF, "Processing project '{0}' ...", project.Name);
                 // Order matters: references must be in place before semantic models are built, and
                 // the markup documents must exist before ProcessCode so they get rewritten in the
                 // same pass.
@@ -192,8 +192,8 @@ namespace Kentico.CodeUpgrade
                 var tempMarkupClasses = ExtractMarkup(ref solution, ref project);
                 ProcessCode(ref solution, ref project, changedDocuments);
                 UpdateMarkup(ref solution, ref project, tempMarkupClasses, changedDocuments);
-                VerboseOutput(1, "Project '{0}' finished", project.Name);
-                VerboseNewLine(1);
+                VerboseOutput(Verbosity.BRIEF, "Project '{0}' finished", project.Name);
+                VerboseNewLine(Verbosity.BRIEF);
             }
 
             // Removes the temporary web site projects from the in-memory solution only. Nothing is
@@ -244,7 +244,7 @@ namespace Kentico.CodeUpgrade
 
             foreach (string webSite in WebSites)
             {
-                VerboseOutput(1, "Adding web site '{0}' ...", webSite);
+                VerboseOutput(Verbosity.BRIEF, "Adding web site '{0}' ...", webSite);
 
                 string webSitePath = Path.GetFullPath(Path.Combine(solutionRootPath, webSite)).TrimEnd('\\', '/');
                 if (existingWebSites.Add(webSitePath))
@@ -264,12 +264,12 @@ namespace Kentico.CodeUpgrade
 
                     string[] files = Directory.GetFiles(webSitePath, "*.cs", SearchOption.AllDirectories);
 
-                    VerboseNewLine(2);
-                    VerboseOutput(1, $"Adding documents ...");
+                    VerboseNewLine(Verbosity.MAX);
+                    VerboseOutput(Verbosity.BRIEF, $"Adding documents ...");
 
                     foreach (string file in files)
                     {
-                        VerboseOutput(2, INDENT + file.Substring(projectRootPath.Length));
+                        VerboseOutput(Verbosity.MAX, INDENT + file.Substring(projectRootPath.Length));
 
                         string text = File.ReadAllText(file);
                         var documentId = DocumentId.CreateNewId(project.Id);
@@ -280,7 +280,7 @@ namespace Kentico.CodeUpgrade
                         project = solution.GetDocument(documentId).Project;
                     }
 
-                    VerboseOutput(1, "{0} documents added", files.Length);
+                    VerboseOutput(Verbosity.BRIEF, "{0} documents added", files.Length);
 
                     // Adds references from the site's web.config. The updated project carries its
                     // solution, which is then taken back from it.
@@ -301,8 +301,8 @@ namespace Kentico.CodeUpgrade
         /// <param name="webSitePath">Path of the website's root directory.</param>
         private void AddDefaultWebSiteReferences(ref Project project, string webSitePath)
         {
-            VerboseNewLine(2);
-            VerboseOutput(1, $"Adding default web site references ...", project.Name);
+            VerboseNewLine(Verbosity.MAX);
+            VerboseOutput(Verbosity.BRIEF, $"Adding default web site references ...", project.Name);
 
             // Every site references mscorlib, which the machine's root web.config adds to the
             // assemblies of each site.
@@ -328,13 +328,13 @@ namespace Kentico.CodeUpgrade
 
                         project = project.AddMetadataReference(reference);
 
-                        VerboseOutput(2, INDENT + info.Assembly);
+                        VerboseOutput(Verbosity.MAX, INDENT + info.Assembly);
                         addedReferencesCount++;
                     }
                     catch { }
                 }
 
-                VerboseOutput(1, "{0} references added", addedReferencesCount);
+                VerboseOutput(Verbosity.BRIEF, "{0} references added", addedReferencesCount);
             }
         }
 
@@ -360,8 +360,8 @@ namespace Kentico.CodeUpgrade
                 return;
             }
 
-            VerboseNewLine(2);
-            VerboseOutput(1, "Ensuring /bin references ...");
+            VerboseNewLine(Verbosity.MAX);
+            VerboseOutput(Verbosity.BRIEF, "Ensuring /bin references ...");
 
             int addedReferencesCount = 0;
 
@@ -394,11 +394,11 @@ namespace Kentico.CodeUpgrade
                     project = project.AddMetadataReference(reference);
                     solution = project.Solution;
 
-                    VerboseOutput(2, INDENT + binFilePath.Substring(binPath.Length));
+                    VerboseOutput(Verbosity.MAX, INDENT + binFilePath.Substring(binPath.Length));
                     addedReferencesCount++;
                 }
             }
-            VerboseOutput(1, "{0} references added", addedReferencesCount);
+            VerboseOutput(Verbosity.BRIEF, "{0} references added", addedReferencesCount);
         }
 
 
@@ -413,8 +413,8 @@ namespace Kentico.CodeUpgrade
             string projectRootPath = Path.GetDirectoryName(project.FilePath);
             var customFileDiscovery = CreateCustomFileDiscovery(projectRootPath);
 
-            VerboseNewLine(2);
-            VerboseOutput(1, "Procesing code ...");
+            VerboseNewLine(Verbosity.MAX);
+            VerboseOutput(Verbosity.BRIEF, "Procesing code ...");
 
             int processedCount = 0;
 
@@ -433,7 +433,7 @@ namespace Kentico.CodeUpgrade
                     // from this prefix would be invalid for them.
                     if (!filePath.StartsWith(projectRootPath, StringComparison.InvariantCultureIgnoreCase))
                     {
-                        VerboseOutput(1, $"Warning: Document '{filePath}' is not within the project path and will not be processed.");
+                        VerboseOutput(Verbosity.BRIEF, $"Warning: Document '{filePath}' is not within the project path and will not be processed.");
                         continue;
                     }
 
@@ -455,7 +455,7 @@ namespace Kentico.CodeUpgrade
                     }
 
                     string message = filePath.Substring(projectRootPath.Length);
-                    VerboseOutput(2, INDENT + message);
+                    VerboseOutput(Verbosity.MAX, INDENT + message);
 
                     var oldRoot = document.GetSyntaxRootAsync().Result;
                     var model = document.GetSemanticModelAsync().Result;
@@ -506,7 +506,7 @@ namespace Kentico.CodeUpgrade
                 processedCount++;
             }
 
-            VerboseOutput(1, "{0} files processed", processedCount);
+            VerboseOutput(Verbosity.BRIEF, "{0} files processed", processedCount);
         }
 
 
@@ -592,14 +592,14 @@ namespace Kentico.CodeUpgrade
 
             if (customFiles.Any())
             {
-                VerboseNewLine(2);
-                VerboseOutput(1, "Extracting markup ...");
+                VerboseNewLine(Verbosity.MAX);
+                VerboseOutput(Verbosity.BRIEF, "Extracting markup ...");
 
                 foreach (string customFile in customFiles)
                 {
                     if (!excludedFilesSet.Contains(customFile))
                     {
-                        VerboseOutput(2, INDENT + customFile.Substring(projectRootPath.Length));
+                        VerboseOutput(Verbosity.MAX, INDENT + customFile.Substring(projectRootPath.Length));
                         string markupCode = MarkupHelper.GetMarkupClass(customFile, projectRootPath, project.Name);
 
                         if (!string.IsNullOrEmpty(markupCode))
@@ -622,7 +622,7 @@ namespace Kentico.CodeUpgrade
                     }
                 }
 
-                VerboseOutput(1, "{0} files extracted", extractedCount);
+                VerboseOutput(Verbosity.BRIEF, "{0} files extracted", extractedCount);
             }
 
             return addedDocuments;
@@ -644,12 +644,12 @@ namespace Kentico.CodeUpgrade
                 // anything back to markup.
                 if (mMode != SolutionUpgradeMode.ResolveIssues)
                 {
-                    VerboseOutput(1, "Removing extracted markup ...");
+                    VerboseOutput(Verbosity.BRIEF, "Removing extracted markup ...");
                 }
                 else
                 {
-                    VerboseNewLine(2);
-                    VerboseOutput(1, "Updating markup ...");
+                    VerboseNewLine(Verbosity.MAX);
+                    VerboseOutput(Verbosity.BRIEF, "Updating markup ...");
                 }
 
                 string projectRootPath = Path.GetDirectoryName(project.FilePath);
@@ -667,7 +667,7 @@ namespace Kentico.CodeUpgrade
                             // merged with the rewritten class.
                             string customFile = markupCodeFilePath.Substring(0, markupCodeFilePath.Length - MARKUP_SUFFIX.Length);
                             string message = customFile.Substring(projectRootPath.Length);
-                            VerboseOutput(2, INDENT + message);
+                            VerboseOutput(Verbosity.MAX, INDENT + message);
 
                             string oldCode = File.ReadAllText(customFile);
                             string newMarkupCode = File.ReadAllText(markupCodeFilePath);
@@ -711,14 +711,14 @@ namespace Kentico.CodeUpgrade
             var markupFiles = GetFiles(path, "*" + MARKUP_SUFFIX).ToList();
             if (markupFiles.Any())
             {
-                VerboseOutput(1, "Deleting extracted markup files ...");
+                VerboseOutput(Verbosity.BRIEF, "Deleting extracted markup files ...");
 
                 foreach (string markupFile in markupFiles)
                 {
                     File.Delete(markupFile);
                 }
 
-                VerboseOutput(1, "{0} files deleted", markupFiles.Count);
+                VerboseOutput(Verbosity.BRIEF, "{0} files deleted", markupFiles.Count);
             }
         }
 

@@ -149,7 +149,7 @@ Examples:
 
                 // Both statistics listeners are registered at level 1 or higher; they report only
                 // after Execute has finished.
-                if (verboseLevel >= 1)
+                if (verboseLevel >= Verbosity.BRIEF)
                 {
                     var s = new IssueTypeStatisticsListener();
 
@@ -158,7 +158,7 @@ Examples:
                     listener.Add(s);
                 }
 
-                if (verboseLevel >= 1)
+                if (verboseLevel >= Verbosity.BRIEF)
                 {
                     var s = new IssueInstructionsStatisticsListener();
 
@@ -273,7 +273,7 @@ Examples:
                         break;
 
                     case PARAM_VERBOSE_STANDALONE:
-                        verboseLevel = 2;
+                        verboseLevel = Verbosity.MAX;
                         break;
 
                     // Points at the sample solution and clears the resolutions path, which makes
@@ -339,12 +339,12 @@ Examples:
             }
             else
             {
-                if (verboseLevel >= 1)
+                if (verboseLevel >= Verbosity.BRIEF)
                     Console.WriteLine("Loading resolutions ...");
 
                 issues = new ZipImport(resolutionsPath).GetIssues();
 
-                if (verboseLevel >= 1)
+                if (verboseLevel >= Verbosity.BRIEF)
                     Console.WriteLine("Loaded {0} resolutions ...", issues.Count);
             }
 
