@@ -32,7 +32,7 @@ namespace Kentico.CodeUpgrade
 				{
 					// Raw bytes are hashed, so CRLF and LF copies differ. The 16 MD5 bytes become
 					// 32 uppercase hex digits once dashes are removed.
-					return BitConverter.ToString(md5.ComputeHash((Stream)fs)).Replace("-", "");
+					return BitConverter.ToString(md5.ComputeHash(fs)).Replace("-", "");
 				}
 			}
 		}

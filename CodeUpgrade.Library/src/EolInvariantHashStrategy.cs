@@ -32,7 +32,7 @@ namespace Kentico.CodeUpgrade
 			get
 			{
 				// The set is built on first access. Its comparer makes ".CS" match ".cs".
-				var result = mTextExtensions ?? (mTextExtensions = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase)
+				return mTextExtensions ?? (mTextExtensions = new HashSet<string>(StringComparer.InvariantCultureIgnoreCase)
 				{
 					".ai",
 					".resx",
@@ -92,7 +92,6 @@ namespace Kentico.CodeUpgrade
 					".testsettings",
 					".sql"
 				});
-				return result;
 			}
 		}
 

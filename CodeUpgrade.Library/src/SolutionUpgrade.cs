@@ -385,8 +385,7 @@ namespace Kentico.CodeUpgrade
                 // If a project in the solution builds an assembly with the same name, the dll is
                 // skipped when it is this project itself or is already a project reference, so the
                 // same types are not referenced twice.
-                var namesakes = solution.Projects.Where(x => x.AssemblyName == assemblyName).ToList();
-                var projectRef = namesakes.FirstOrDefault();
+                var projectRef = solution.Projects.FirstOrDefault(x => x.AssemblyName == assemblyName);
 
                 if (!project.MetadataReferences.Contains(reference) &&
                     !(projectRef != null && (projectRef.Id == project.Id || project.ProjectReferences.Any(x => x.ProjectId == projectRef.Id))))

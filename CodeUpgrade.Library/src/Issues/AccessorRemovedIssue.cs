@@ -107,10 +107,8 @@ namespace Kentico.CodeUpgrade.Issues
 
                 // "Add" is valid only for +=, "Remove" only for -=. All other cases are left
                 // valid.
-                if (symbol is IEventSymbol && Definition.MemberKind == "Event" && originalNode.Parent is AssignmentExpressionSyntax)
+                if (symbol is IEventSymbol && Definition.MemberKind == "Event" && originalNode.Parent is AssignmentExpressionSyntax assignmentNode)
                 {
-                    var assignmentNode = originalNode.Parent as AssignmentExpressionSyntax;
-
                     switch (Definition.Kind)
                     {
                         case "Add":

@@ -23,11 +23,11 @@ namespace Kentico.CodeUpgrade.Issues
         /// </remarks>
         public override bool ValidateMatch(SyntaxNode originalNode, ISymbol symbol)
         {
-            if (base.ValidateMatch(originalNode, symbol) && originalNode is MemberAccessExpressionSyntax && originalNode.Parent is ArgumentSyntax)
+            if (base.ValidateMatch(originalNode, symbol) && originalNode is MemberAccessExpressionSyntax && originalNode.Parent is ArgumentSyntax argument)
             {
                 // A field turned into a property only breaks when passed as ref or out, so only
                 // those matches stay valid.
-                return !String.IsNullOrEmpty((originalNode.Parent as ArgumentSyntax).RefOrOutKeyword.Text);
+                return !String.IsNullOrEmpty(argument.RefOrOutKeyword.Text);
             }
 
             return false;

@@ -13,7 +13,7 @@ namespace CodeKicker.BBCode
         /// Defaults to no content transformer and HtmlAttributeEncode encoding.
         /// </summary>
         public BBAttribute(string id, string name)
-            : this(id, name, (Func<IAttributeRenderingContext, string>)null)
+            : this(id, name, null)
         {
         }
 
