@@ -272,8 +272,8 @@ namespace Kentico.CodeUpgrade.Issues {
 		/// gives name "C", namespace "A.B"; no separator gives an empty namespace.
 		/// </summary>
 		private static void ParseFullName(string currentFullName, out string currentName, out string currentNameSpace) {
-			var splitIndices = new[] { '.', '+' };
-			var currentDotIndex = currentFullName.LastIndexOfAny(splitIndices);
+			var separators = new[] { '.', '+' };
+			var currentDotIndex = currentFullName.LastIndexOfAny(separators);
 			currentName = currentDotIndex < 0 ? currentFullName : currentFullName.Substring(currentDotIndex + 1);
 			currentNameSpace = currentDotIndex < 0 ? string.Empty : currentFullName.Substring(0, currentDotIndex);
 		}

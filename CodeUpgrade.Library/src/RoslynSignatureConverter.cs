@@ -10,7 +10,7 @@ namespace Kentico.CodeUpgrade
     {
         /// <summary>
         /// Converts Kentico method/class signature to Roslyn format.
-        /// Signatures in UpgradeInstructions.xml are saved in Kentico notation.
+        /// Signatures in resolutions.xml are saved in Kentico notation.
         /// </summary>
         /// <param name="kenticoSignature">Kentico notation signature</param>
         /// <param name="kind">Symbol kind</param>

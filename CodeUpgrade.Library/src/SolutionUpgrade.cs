@@ -747,10 +747,10 @@ namespace Kentico.CodeUpgrade
 
 
         /// <summary>
-        /// Creates instance of ICustomFileProvider.
+        /// Creates instance of ICustomFileDiscovery.
         /// </summary>
         /// <param name="projectRoot">Root path of the project.</param>
-        /// <returns>Instance of ICustomFileProvider to use.</returns>
+        /// <returns>Instance of ICustomFileDiscovery to use.</returns>
         private ICustomFileDiscovery CreateCustomFileDiscovery(string projectRoot)
         {
             return new CustomFileDiscoveryByChecksum(projectRoot, CustomFileDiscoveryByChecksum.DefaultChecksumPath);

@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace Kentico.CodeUpgrade
 {
-    /// <summary>Logging listener for <see cref="ISolutionUpgrader"/></summary>
+    /// <summary>Logging listener for <see cref="SolutionUpgrade"/></summary>
     public class SolutionUpgradeListener : ISolutionUpgradeListener
     {
         private readonly List<ISolutionUpgradeListener> mListeners;
