@@ -43,7 +43,7 @@ namespace Kentico.CodeUpgrade
                 var counter = 0;
 
                 // Sorted by count, highest first; topN of 0 or less prints all entries.
-                foreach (var pair in new List<KeyValuePair<string, int>>(stat).OrderByDescending(item => item.Value))
+                foreach (var pair in stat.OrderByDescending(item => item.Value))
                 {
                     // The count is padded to 7 characters and printed before the key, e.g. "
                     // 12: key".

@@ -160,8 +160,7 @@ namespace Kentico.CodeUpgrade
             // replace the last separator
             format = format.Remove(format.Length - 1) + Environment.NewLine;
 
-            var arguments = args.OfType<object>().ToArray();
-            return string.Format(format, arguments);
+            return string.Format(format, args.ToArray());
         }
 
         /// <summary>Writes a newline to the given file</summary>

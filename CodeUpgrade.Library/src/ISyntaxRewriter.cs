@@ -61,7 +61,7 @@ namespace Kentico.CodeUpgrade
         /// Resolves the symbol a node refers to, such as a method or property, so the rewriter can
         /// tell whether it is an outdated API.
         /// </summary>
-        ISymbol GetSymbol(Microsoft.CodeAnalysis.CSharp.Syntax.ExpressionSyntax node);
+        ISymbol GetSymbol(ExpressionSyntax node);
 
 
         /// <summary>

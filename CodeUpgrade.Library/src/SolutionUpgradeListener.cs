@@ -40,7 +40,7 @@ namespace Kentico.CodeUpgrade
         {
             // Loader exceptions are logged one by one, and the original message is not logged for
             // this case.
-            if (exception is System.Reflection.ReflectionTypeLoadException typeLoadException)
+            if (exception is ReflectionTypeLoadException typeLoadException)
             {
                 LogErrorInternal("Could not load an external dependency. Perhaps Visual Studio or MS Build Tools are not installed?", typeLoadException);
 
